@@ -1,0 +1,10 @@
+public enum BossAngelStates
+{
+	Birth,
+	Idle,
+	Chase,
+	Attack,
+	AttackStance,
+	GetHit,
+	Die
+}
