@@ -259,8 +259,8 @@ public class EnemyController : MonoBehaviour
 
 	public virtual void AuraAttack(int range)
 	{
-	        // Each Player-tagged collider in range damages target once, so several player
-	        // colliders in range mean several hits.
+	        // Only the first Player-tagged collider in range counts, so target takes one hit however
+	        // many of its colliders are in range.
 	        Collider[] hits = Physics.OverlapSphere(weapon.transform.position, range);
 	        
 	        foreach(Collider hit in hits)
@@ -271,6 +271,7 @@ public class EnemyController : MonoBehaviour
 
 	                        target.GetComponent<PlayerController>().EnterGetHit(power);
 	                        Instantiate(hitParticle, weapon.transform.position, weapon.transform.rotation);
+	                        break;
 	                }
 	        }
 	}
@@ -318,8 +319,12 @@ public class EnemyController : MonoBehaviour
 	                        foreach(SkinnedMeshRenderer render in renderers)
 	                        {
 	                                // A transparent shader is needed for the alpha fade in
-	                                // DieState to show.
+	                                // DieState to show, and the fade starts from full alpha,
+	                                // not from the zero that Start set.
 	                                render.material.shader = Shader.Find("Transparent/Diffuse");
+	                                Color color = render.material.color;
+	                                color.a = 1f;
+	                                render.material.color = color;
 	                        }
 	                        // Removing the collider and changing the tag stop further hits and tag
 	                        // lookups.

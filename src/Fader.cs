@@ -29,9 +29,10 @@ public class Fader : MonoBehaviour {
 		
 		if(delay > 0.0f)
 		{
-			// OnGUI runs several times per frame, so delay and the fade steps advance once per GUI
-			// event.
-			delay -= Time.deltaTime;
+			// OnGUI runs several times per frame, so delay and the fade steps advance on the
+			// repaint event alone, once per frame.
+			if(Event.current.type == EventType.Repaint)
+				delay -= Time.deltaTime;
 			
 			if(alphaFadeValue >= 1.0f)
 			{
@@ -55,7 +56,8 @@ public class Fader : MonoBehaviour {
 				{
 					// Each step is deltaTime/fadeTime, so a full fade takes about fadeTime worth
 					// of steps.
-					alphaFadeValue += Mathf.Clamp01(Time.deltaTime / fadeTime);
+					if(Event.current.type == EventType.Repaint)
+						alphaFadeValue += Mathf.Clamp01(Time.deltaTime / fadeTime);
 					GUI.color = new Color(alphaFadeValue, alphaFadeValue, alphaFadeValue, alphaFadeValue);
       						GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), blackTexture);
 				}
@@ -64,7 +66,8 @@ public class Fader : MonoBehaviour {
 
 			if(Fade == FadeType.FadeIn && alphaFadeValue >= 0.0f)
 			{
-				alphaFadeValue -= Mathf.Clamp01(Time.deltaTime / fadeTime);
+				if(Event.current.type == EventType.Repaint)
+					alphaFadeValue -= Mathf.Clamp01(Time.deltaTime / fadeTime);
 				GUI.color = new Color(alphaFadeValue, alphaFadeValue, alphaFadeValue, alphaFadeValue);
     				GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), blackTexture);
 			} 

@@ -28,7 +28,7 @@ public class FollowPosition : MonoBehaviour {
 		}
 		else if(followTargetRotation)
 		{
-			transform.rotation = Quaternion.Euler(new Vector3(initialRot.eulerAngles.x - target.rotation.eulerAngles.x, initialRot.eulerAngles.y - target.rotation.eulerAngles.y, initialRot.eulerAngles.z - target.rotation.eulerAngles.z));
+			transform.rotation = Quaternion.Euler(new Vector3(initialRot.eulerAngles.x + target.rotation.eulerAngles.x, initialRot.eulerAngles.y + target.rotation.eulerAngles.y, initialRot.eulerAngles.z + target.rotation.eulerAngles.z));
 		}
     	}
     	

@@ -159,11 +159,10 @@ public class EnemyTests : Scene
 		Assert.True(enemy.nav == null);
 		Assert.Equal("None", enemy.tag);
 
-		enemy.renderers[0].material.color = new Color(1f, 1f, 1f, .5f);
 		Run(2, .25f);
-		Assert.Equal(.25f, enemy.renderers[0].material.color.a);
+		Assert.Equal(.75f, enemy.renderers[0].material.color.a);
 		Assert.False(GameObject.Find("Prize(Clone)"));
-		Run(1, .25f);
+		Run(3, .25f);
 		Assert.True(enemy == null);
 		Assert.True(GameObject.Find("Prize(Clone)"));
 	}
@@ -189,7 +188,7 @@ public class EnemyTests : Scene
 		Assert.True(withRagdoll == null);
 		Assert.Equal(at, GameObject.Find("Ragdoll(Clone)").transform.position);
 		plain.EnterGetHit(10f);
-		Run(3, .25f);
+		Run(5, .25f);
 		Assert.True(plain == null);
 	}
 

@@ -144,7 +144,7 @@ public class HelperJobsTests : Scene
 		Assert.Equal(new Vector3(6f, 0f, 5f), locked.transform.position);
 		Assert.Equal(10f, locked.transform.eulerAngles.y, 3);
 		Assert.Equal(new Vector3(5f, 0f, 7f), turning.transform.position);
-		Assert.Equal(330f, turning.transform.eulerAngles.y, 3);
+		Assert.Equal(30f, turning.transform.eulerAngles.y, 3);
 		Assert.Equal(90f, held.transform.eulerAngles.y, 3);
 		Assert.Equal(new Vector3(5f, 1f, 5f), child.transform.position);
 	}
