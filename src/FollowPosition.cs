@@ -3,7 +3,7 @@ using UnityEngine;
 public class FollowPosition : MonoBehaviour {
 	
 	public Transform target;
-	private Vector3 pos;
+	private Vector3 offset;
 	public bool lockRotation;
 	private Quaternion rot;
 	private Quaternion initialRot;
@@ -19,7 +19,7 @@ public class FollowPosition : MonoBehaviour {
     	/// </summary>
     	private void LateUpdate () 
 	{
-		transform.position = new Vector3(target.position.x + pos.x, target.position.y + pos.y, target.position.z + pos.z);
+		transform.position = new Vector3(target.position.x + offset.x, target.position.y + offset.y, target.position.z + offset.z);
 		
 		// lockRotation takes priority over followTargetRotation.
 		if(lockRotation)
@@ -36,7 +36,7 @@ public class FollowPosition : MonoBehaviour {
     	{
 		// The offset is captured in world space. Call Reset again after repositioning either
 		// object.
-		pos = new Vector3(transform.position.x - target.position.x, transform.position.y - target.position.y, transform.position.z - target.position.z);
+		offset = new Vector3(transform.position.x - target.position.x, transform.position.y - target.position.y, transform.position.z - target.position.z);
 		rot = Quaternion.Euler(new Vector3(transform.rotation.x - target.rotation.x, transform.rotation.y - target.rotation.y, transform.rotation.z - target.rotation.z));
 		initialRot = transform.rotation;
     	}
