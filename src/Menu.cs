@@ -18,9 +18,9 @@ public class Menu : MonoBehaviour
 		// Sliders and audio take the stored settings, which GameSettings carries across scene
 		// loads.
 		volumeSlider.Value = gameSettings.currentGameVolume;
-		foreach(AudioSource aux in audios)
+		foreach(AudioSource audioSource in audios)
 		{
-			aux.volume = gameSettings.currentGameVolume;
+			audioSource.volume = gameSettings.currentGameVolume;
 		}
 		qualitySlider.Value = gameSettings.currentGameGraphic;
 	}
@@ -40,9 +40,9 @@ public class Menu : MonoBehaviour
 	private void SetVolume(IUIObject obj)
 	{
 		gameSettings.currentGameVolume = volumeSlider.Value;
-		foreach(AudioSource aux in audios)
+		foreach(AudioSource audioSource in audios)
 		{
-			aux.volume = gameSettings.currentGameVolume;
+			audioSource.volume = gameSettings.currentGameVolume;
 		}
 
 	}
