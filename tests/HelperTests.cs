@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class HelperJobsTests : Scene
+public class HelperTests : Scene
 {
 	[Fact]
 	public void HpBarStartsFullTakesScaledDamageRegeneratesAndDraws()
